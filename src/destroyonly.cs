@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class destroyonly : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		Destroy(gameObject, 2);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
