@@ -64,13 +64,13 @@ public class bomb : MonoBehaviour {
 			bool hitFlag = Physics.Raycast(ray, out hit, radius, layerMask2);
 			Debug.DrawRay(transform.position, direction*radius, Color.red, 1.0f);
 			
-			// A hit places the explosion on the struck object. A miss places it 5 units out
-			// whatever radius is set to.
+			// A hit places the explosion on the struck object. A miss places it at the ray's end,
+			// radius out.
 			if(hitFlag == true) {
 			GameObject explosion = Instantiate(Resources.Load("Misc/explosion"), hit.transform.position, Quaternion.identity) as GameObject;
 			hit.transform.GetComponent<block>().breakBlock();
 			}else {
-			GameObject explosion = Instantiate(Resources.Load("Misc/explosion"),transform.position+direction*5, Quaternion.identity) as GameObject;
+			GameObject explosion = Instantiate(Resources.Load("Misc/explosion"),transform.position+direction*radius, Quaternion.identity) as GameObject;
 			}
 			// At i == 8 no case matches, so rad stays 0 and a ninth ray fires along +X before the
 			// bomb is removed.

@@ -3,7 +3,7 @@ using UnityEngine;
 public class damagefloor : MonoBehaviour {
 
 	private Vector3 initialPosition;
-	public dir movedir;
+	public movedir movedir;
 
 	public float speed = 0f;
 	public float timecycle = 0f;

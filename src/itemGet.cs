@@ -44,11 +44,11 @@ public class itemGet : MonoBehaviour {
 
 						}
 			if (col.tag=="item"){
-				Debug.Log ("itemgetのところを通った : "+Item.heal);
+				Debug.Log ("itemgetのところを通った : "+Item.none);
 
 				Item itm=col.transform.GetComponent<itemScr>().item;
 				//エナジー
-						if (itm==Item.heal) {
+						if (itm==Item.none) {
 								Debug.Log ("itemgetのところを通った");
 								GetComponent<AudioSource> ().PlayOneShot (healget);
 								// Sets health to 2 instead of adding to it.

@@ -125,6 +125,18 @@ public class mainMenuManage : MonoBehaviour
     }
 
     /// <summary>
+    /// 名前入力パネルのボタン  名前を覚えて選択パネルへ
+    /// </summary>
+    public void playerNameEnterButton()
+    {
+        //クリック音再生
+        GetComponent<AudioSource>().PlayOneShot(clickSE);
+        variableManage.playerName = playerName.text;
+        playerNameEnterUI.SetActive(false);
+        choiseUI.SetActive(true);
+    }
+
+    /// <summary>
     /// 部屋作成
     /// </summary>
     public void createroomButton()

@@ -10,9 +10,8 @@ public class needleBall : MonoBehaviour
     void Start()
     {
         rb = GetComponent<Rigidbody>();
-        // Integer Range excludes 1, so each axis is -1 or 0. The push goes along -x, along -z,
-        // diagonally, or nowhere when both are 0.
-        Vector3 shotVector = new Vector3(Random.Range(-1, 1), 0, Random.Range(-1, 1)).normalized;
+        // Each axis is drawn from -1 to 1, so the ball may roll off in any direction.
+        Vector3 shotVector = new Vector3(Random.Range(-1f, 1f), 0, Random.Range(-1f, 1f)).normalized;
 
         rb.AddForce(shotPower * shotVector, ForceMode.Impulse);
     }

@@ -1,4 +1,3 @@
-using SToolSample;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -61,9 +60,6 @@ public class shotScr : MonoBehaviour
         // event.
         ps.trigger.SetCollider(1, timestopobj.GetComponent<Collider>());
 
-        // Set before timestop(), which resets timestoptime to 0, so the actiontime offset is lost
-        // whenever a particle entered.
-        timestoptime = timestopobj.GetComponent<timestop>().actiontime;
         stoptime = timestopobj.GetComponent<timestop>().stoptime;
         // particles
         int numEnter = ps.GetTriggerParticles(ParticleSystemTriggerEventType.Enter, enter);
@@ -76,5 +72,7 @@ public class shotScr : MonoBehaviour
 
             enter[i] = p; 
         }
+        // Set after timestop(), which resets timestoptime to 0, so the pause keeps the actiontime offset.
+        timestoptime = timestopobj.GetComponent<timestop>().actiontime;
     }
 }

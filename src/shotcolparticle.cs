@@ -1,4 +1,3 @@
-using SToolSample;
 using UnityEngine;
 
 public class shotcolparticle : MonoBehaviour {

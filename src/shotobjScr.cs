@@ -92,14 +92,11 @@ public class shotobjScr : MonoBehaviour   {
 
         if (col.gameObject.tag == "enemy" || col.gameObject.tag == "Player")
         {
-            // Same-team hits are ignored for damage but still destroy the shot below.
-            if (col.gameObject.GetComponent<characterStatus>().myTeamID == teamID) return;
-
             Debug.Log(PhotonNetwork.player.ID);
             Debug.Log(pnPID);
             // Only the shooter's client sends the damage RPC, so one hit is reported once rather
-            // than by every client.
-            if (PhotonNetwork.player.ID == pnPID)
+            // than by every client. Same-team hits are ignored for damage but still destroy the shot below.
+            if (PhotonNetwork.player.ID == pnPID && col.gameObject.GetComponent<characterStatus>().myTeamID != teamID)
             {
                 Debug.Log("撃った人のところがヒットさせた");
                 col.gameObject.GetComponent<PhotonView>().RPC("damageProcess", PhotonTargets.Others, col.gameObject.GetComponent<characterStatus>().photonNID,teamID, col.gameObject.GetComponent<characterStatus>().characterNo);
