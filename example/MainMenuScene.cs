@@ -81,7 +81,7 @@ public static class MainMenuScene
     }
 
     // One row of the room list: the room's name, host, stage, count and maximum, and its Enter button.
-    static RectTransform RoomRow()
+    public static RectTransform RoomRow()
     {
         var row = UnityHost.Prefab("node", null, typeof(RectTransform), typeof(AudioSource));
         Add<nodejoinroom>(row).clickSE = Clip("clickSE");

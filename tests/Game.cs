@@ -10,7 +10,9 @@ using Xunit;
 /// <summary>A fresh player for each test, and the scene-building helpers the tests share.</summary>
 public abstract class Game : IDisposable
 {
-    protected Game()
+    protected Game() => Fresh();
+
+    protected static void Fresh()
     {
         Console.SetError(TextWriter.Null);
         UnityHost.Reset();

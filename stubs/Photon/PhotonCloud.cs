@@ -149,17 +149,18 @@ public static class PhotonCloud
         return true;
     }
 
-    // A player leaves a room: an empty room goes, and a leaving master hands over to the lowest ID.
+    // A player leaves a room: a leaving master first hands over to the lowest other ID, then the
+    // player goes; an empty room goes too.
     static void Remove(Room r, PhotonPlayer p)
     {
-        r.players.Remove(p);
-        if (r.players.Count == 0) rooms.Remove(r);
-        else if (r.masterId == p.ID)
+        var next = r.players.Where(x => x != p).OrderBy(x => x.ID).FirstOrDefault();
+        if (r.masterId == p.ID && next != null)
         {
-            var next = r.players.OrderBy(x => x.ID).First();
             r.masterId = next.ID;
             if (next.isLocal) Send("OnMasterClientSwitched", next);
         }
+        r.players.Remove(p);
+        if (next == null) rooms.Remove(r);
         RoomListChanged();
     }
 
@@ -185,15 +186,16 @@ public static class PhotonCloud
         return p;
     }
 
-    /// <summary>Host side: another player leaves the local client's room.</summary>
+    /// <summary>Host side: another player leaves the local client's room; when the callback comes,
+    /// the master client and the player list are already updated, as in PUN.</summary>
     public static void Leave(int playerId)
     {
         var r = PhotonNetwork.room ?? throw new InvalidOperationException("the local client is in no room");
         var p = r.players.First(x => x.ID == playerId && !x.isLocal);
         Later(() =>
         {
-            Send("OnPhotonPlayerDisconnected", p);
             Remove(r, p);
+            Send("OnPhotonPlayerDisconnected", p);
         });
     }
 }
