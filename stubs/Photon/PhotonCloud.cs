@@ -87,7 +87,7 @@ public static class PhotonCloud
         State = ClientState.Disconnected;
     }
 
-    internal static RoomInfo[] Listing() => !inLobby ? new RoomInfo[0] : rooms.Where(r => r.visible && r.open).Select(r =>
+    internal static RoomInfo[] Listing() => !inLobby ? new RoomInfo[0] : rooms.Where(r => r.visible).Select(r =>
     {
         var info = new RoomInfo { name = r.name, maxPlayers = r.maxPlayers, playerCount = r.playerCount };
         foreach (var k in r.lobbyKeys.Where(r.customProperties.ContainsKey)) info.customProperties[k] = r.customProperties[k];
