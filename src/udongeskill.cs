@@ -47,6 +47,7 @@ public class udongeskill : MonoBehaviour {
 			Destroy(this.gameObject);
 			GameObject kemuriPref=Instantiate(Resources.Load ("Effect/doronkemuri") as GameObject,this.transform.position,Quaternion.identity);
 			GameObject explosionPref=Instantiate(Resources.Load ("Misc/explosion1") as GameObject,this.transform.position,Quaternion.identity);		
+			explosionPref.GetComponent<explosion1>().teamID=teamID;
 		}
 		else
 		{
