@@ -29,7 +29,7 @@ public class beltfloor : MonoBehaviour {
 		startdirection();
 	}
 
-    void OnEnabled () {
+    void OnEnable () {
         startdirection();
     }
 

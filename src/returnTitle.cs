@@ -7,7 +7,7 @@ public class returnTitle : MonoBehaviour
     {
     }
 
-    void OnEnabled()
+    void OnEnable()
     {
         variableManage.controlLock = true;
     }

@@ -7,7 +7,7 @@ public class shotcolparticle : MonoBehaviour {
         this.transform.Rotate(new Vector3(1, 0, 0), 90);
         Destroy(this.gameObject, 1f);
 	}
-    private void OnEnabled()
+    private void OnEnable()
     {
         Destroy(this.gameObject, 1f);
     }
