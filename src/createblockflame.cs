@@ -27,7 +27,7 @@ public class createblockflame : MonoBehaviour {
 		Vector3 rocation = player.transform.position + player.transform.forward * 3;
 		float num = rocation.x;
 		num %= 3;
-		if (num > 0){
+		if (num >= 0){
 			if (num > 1.5){
 				num = 1f; 
 			}else{
@@ -44,7 +44,7 @@ public class createblockflame : MonoBehaviour {
 		
 		num = rocation.z;
 		num %= 3;
-		if (num > 0){
+		if (num >= 0){
 			if (num > 1.5){
 				num = 1f; 
 			}else{
