@@ -19,7 +19,7 @@ namespace ExitGames.Client.Photon
 }
 
 public enum PhotonLogLevel { ErrorsOnly, Informational, Full }
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All, Others }
 public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, JoiningLobby, JoinedLobby, Joining, Joined, Leaving, Disconnected }
 
 [AttributeUsage(AttributeTargets.Method)]
@@ -109,10 +109,8 @@ public class PhotonView : MonoBehaviour
 
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
-        bool here = target != PhotonTargets.Others && target != PhotonTargets.OthersBuffered
-            && (target != PhotonTargets.MasterClient || PhotonNetwork.isMasterClient);
-        if (!(target == PhotonTargets.MasterClient && here)) PhotonCloud.sent.Add(new PhotonCloud.Rpc(viewID, methodName, target.ToString(), parameters));
-        if (here) Execute(methodName, parameters);
+        PhotonCloud.sent.Add(new PhotonCloud.Rpc(viewID, methodName, target.ToString(), parameters));
+        if (target == PhotonTargets.All) Execute(methodName, parameters);
     }
 
     public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)

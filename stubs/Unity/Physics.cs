@@ -6,13 +6,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Acceleration, Impulse }
 
     public abstract class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal abstract bool Overlaps(Vector3 point, float radius);
         internal abstract bool Hit(Ray ray, out float distance);
     }
@@ -73,15 +72,11 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity, angularVelocity;
-        public float mass = 1;
 
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            velocity += mode == ForceMode.Impulse ? force / mass
-                : mode == ForceMode.VelocityChange ? force
-                : mode == ForceMode.Acceleration ? force * Time.fixedDeltaTime
-                : force / mass * Time.fixedDeltaTime;
-        }
+        // The body's mass is 1: an impulse changes the velocity by itself, a force or an
+        // acceleration by itself over one fixed step.
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) =>
+            velocity += mode == ForceMode.Impulse ? force : force * Time.fixedDeltaTime;
 
         internal void Move(float dt)
         {
