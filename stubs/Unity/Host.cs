@@ -130,9 +130,8 @@ namespace UnityEngine
         /// <summary>Calls a message by name as Unity does: a method without parameters is called without the argument.</summary>
         public static void Call(MonoBehaviour target, string name, params object[] args)
         {
-            args = args ?? new object[] { null };
-            if (args.Length == 1 && args[0] == null && !Methods(target.GetType(), name).Any(m => m.GetParameters().Length == 1)) args = new object[0];
-            var m = Methods(target.GetType(), name).FirstOrDefault(x => Fits(x, args)) ?? Methods(target.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == 0);
+            var all = Methods(target.GetType(), name);
+            var m = all.FirstOrDefault(x => Fits(x, args)) ?? all.FirstOrDefault(x => x.GetParameters().Length == 0);
             if (m != null) Invoke(target, m, m.GetParameters().Length == 0 ? new object[0] : args);
         }
 
