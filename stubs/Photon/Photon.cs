@@ -102,7 +102,6 @@ public class PhotonView : MonoBehaviour
     public int viewID;
     /// <summary>The owner's player ID; 0 for a view of the scene, which the master client controls.</summary>
     public int ownerId;
-    public PhotonPlayer owner => PhotonNetwork.room?.players.FirstOrDefault(p => p.ID == ownerId);
     public bool isMine => ownerId == 0 ? PhotonNetwork.isMasterClient : ownerId == PhotonNetwork.player.ID;
 
     void Awake() => viewID = ++lastViewId;

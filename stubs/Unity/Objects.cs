@@ -41,9 +41,7 @@ namespace UnityEngine
         [NonSerialized] internal bool self = true, asset, keep, on;
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         public Transform transform { get; private set; }
-        public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
