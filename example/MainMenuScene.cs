@@ -70,6 +70,7 @@ public static class MainMenuScene
         var w = menu.waitingroomUI.transform;
         room.joinedMembersText = Label("joinedMembersText", w);
         room.leftButtonObj = Label("leftButton", w, "退室").gameObject;
+        Label("LogoutGame", w, "ロビーへ");
         room.gamestartButtonObj = Label("gamestart", w, "ゲームスタート", false).gameObject;
         room.hostleaveMessage = Label("hostleaveMessage", w, "ホストが退室しました").gameObject;
         Label("leaveRoom", room.hostleaveMessage.transform, "OK");

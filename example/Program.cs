@@ -52,7 +52,10 @@ public static class Program
         switch (w[0])
         {
             case "click":
-                var target = UnityHost.Scene().Where(g => w.Length < 3 || Named(g, rest(2)))
+                // Only a button on screen is pressed: the shown object named after the method, or the row's shown EnterButton.
+                var scene = UnityHost.Scene();
+                bool shown = scene.Any(b => b.name == w[1]);
+                var target = scene.Where(g => w.Length < 3 ? shown : Named(g, rest(2)) && g.transform.Find("EnterButton")?.gameObject.activeSelf == true)
                     .SelectMany(g => g.GetComponents<MonoBehaviour>()).Where(b => b.enabled)
                     .Select(b => (b, m: b.GetType().GetMethod(w[1], Type.EmptyTypes))).FirstOrDefault(x => x.m != null);
                 if (target.m == null) throw new ArgumentException("no active button " + rest(1));
@@ -65,6 +68,9 @@ public static class Program
             case "room": PhotonCloud.ListRoom(w[1], w[2], int.Parse(w[3]), int.Parse(w[4]), int.Parse(w[5])); break;
             case "enter": PhotonCloud.Enter(rest(1)); break;
             case "leave": PhotonCloud.Leave(int.Parse(w[1])); break;
+            case "rpc":
+                PhotonCloud.Receive(Find(w[1]).GetComponent<PhotonView>(), w[2], w.Skip(3).Select(a => int.TryParse(a, out var n) ? n : (object)a).ToArray());
+                break;
             default: throw new ArgumentException("unknown action " + w[0]);
         }
         UnityHost.Run(seconds);

@@ -11,13 +11,24 @@ public class characterStatus : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// The local player's copy takes them from this client.
+		// The local player's copy takes them from this client and hands them to the other clients'
+		// copies of this player, buffered for clients that come later.
 		if (GetComponent<PhotonView>().isMine) {
 			myTeamID = variableManage.myTeamID;
 			characterNo = variableManage.characterNo;
 			playerName = PhotonNetwork.playerName;
 			photonNID = PhotonNetwork.player.ID;
+			GetComponent<PhotonView>().RPC("statusRPC", PhotonTargets.OthersBuffered, myTeamID, playerName, characterNo, photonNID);
 		}
+	}
+
+	// Sent by the owner's copy: another client's player takes its owner's values.
+	[PunRPC]
+	void statusRPC(int teamID, string name, int charaNo, int ownerNID) {
+		myTeamID = teamID;
+		playerName = name;
+		characterNo = charaNo;
+		photonNID = ownerNID;
 	}
 
 	// Sent by the shooter's client; only the hit player's own client takes the damage.

@@ -22,7 +22,7 @@ public class rotateCamera : MonoBehaviour
         // is nonzero.
         if (teamID == 0)
         {
-            teamID = transform.root.gameObject.GetComponent<characterStatus>().myTeamID;
+            teamID = GetComponentInParent<characterStatus>().myTeamID;
         }else{
             // On stages 0 and 1, tags of other teams are hidden for good. Stage 2 and above shows
             // all tags.
@@ -39,7 +39,7 @@ public class rotateCamera : MonoBehaviour
             }
         }
         transform.rotation = mainCamera.transform.rotation;
-        nameText.text = transform.root.gameObject.GetComponent<characterStatus>().playerName;
+        nameText.text = GetComponentInParent<characterStatus>().playerName;
         // Team 1 is cyan, 2 red-orange, 3 yellow, 4 green; any other value keeps the current
         // colour.
         if(teamID == 1)

@@ -113,7 +113,6 @@ public class BlockTests : Game
     [Fact]
     public void Job16_broken_flagblock_frees_its_flag_and_the_local_player_takes_it()
     {
-        variableManage.myTeamID = 1;
         var fb = FlagBlock(0, 6);
         var flag = fb.GetComponent<flagblock>().flagObj;
         var p = Player(1, 1, new Vector3(0, 0, 6));
@@ -133,7 +132,7 @@ public class BlockTests : Game
         // Another client took flag2: its destroyFlag(id) arrives.
         var flag2 = Flag(Vector3.zero);
         UnityHost.Step();
-        flag2.GetComponent<PhotonView>().RPC("destroyFlag", PhotonNetwork.player, flag2.GetComponent<PhotonView>().viewID);
+        PhotonCloud.Receive(flag2.GetComponent<PhotonView>(), "destroyFlag", flag2.GetComponent<PhotonView>().viewID);
         UnityHost.Step();
         Assert.True(flag2 == null);
         Assert.Equal((1, 1), (Count("Effect/getFlag"), PhotonCloud.sent.Count(r => r.method == "destroyFlag")));
@@ -247,8 +246,7 @@ public class BlockTests : Game
     [Fact]
     public void Job20_explosion1_takes_1_health_from_the_local_player_unless_its_character_is_charaID()
     {
-        variableManage.characterNo = 2;
-        Player(1, 1, new Vector3(1, 0, 0));
+        Player(1, 1, new Vector3(1, 0, 0), 2);
         Player(2, 2, new Vector3(-1, 0, 0));
         Spawn("Misc/explosion1", Vector3.zero);
         UnityHost.Step();
@@ -266,7 +264,6 @@ public class BlockTests : Game
     [Fact]
     public void Job21_landmine_arms_past_2_6_and_a_touch_off_the_local_team_explodes_it()
     {
-        variableManage.myTeamID = 1;
         var p = Player(1, 1, new Vector3(1, 0, 0));
         var other = Player(2, 2, new Vector3(0, 0, 9)).GetComponent<Collider>();
         landmine Mine(int team, float z)

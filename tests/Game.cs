@@ -67,14 +67,17 @@ public abstract class Game : IDisposable
         return gc;
     }
 
-    /// <summary>A player: the local one when owner is this client's ID, else another client's.</summary>
-    protected static GameObject Player(int team, int owner, Vector3 pos, int chara = 0)
+    /// <summary>A player: the local one when owner is this client's ID, whose status comes from
+    /// variableManage as the waiting room leaves it; else another client's copy, whose status comes
+    /// by its owner's RPC.</summary>
+    protected static GameObject Player(int team, int owner, Vector3 pos, int chara = 0, string name = null)
     {
-        var p = Obj("player", pos, typeof(PhotonView), typeof(BoxCollider), typeof(Rigidbody), typeof(weaponManage), typeof(characterMove));
+        var p = Obj("player", pos, typeof(PhotonView), typeof(BoxCollider), typeof(Rigidbody), typeof(weaponManage), typeof(characterMove), typeof(characterStatus));
         p.tag = "Player";
-        p.GetComponent<PhotonView>().ownerId = owner;
-        var s = p.AddComponent<characterStatus>();
-        s.myTeamID = team; s.characterNo = chara; s.photonNID = owner;
+        var view = p.GetComponent<PhotonView>();
+        view.ownerId = owner;
+        if (view.isMine) { variableManage.myTeamID = team; variableManage.characterNo = chara; }
+        else PhotonCloud.Receive(view, "statusRPC", team, name, chara, owner);
         return p;
     }
 }

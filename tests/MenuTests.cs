@@ -13,7 +13,9 @@ public class MenuTests : Game
     static void Named() { Program.Boot(); Do("type playerName taro", "click playerNameEnterButton"); }
     static void Host(int stage = 0) { Named(); Do("click createroomButton", "type roomName arena", "pick stageDropDown " + stage, "click CreateRoom"); }
     static string Texts(Transform t, string child) => string.Join(",", t.Cast<Transform>().Where(r => r.gameObject.activeSelf).Select(r => r.Find(child).GetComponent<Text>().text));
+    static void Guest() { PhotonCloud.ListRoom("r1", "hana", 0, 2, 4); Do("click joinroomButton", "click joinroomButton r1"); }
     static GameObject[] Nodes => Menu.waitingroomUI.transform.Cast<Transform>().Where(c => c.tag == "node").Select(c => c.gameObject).ToArray();
+    static string Names => string.Join(",", Nodes.Select(n => n.GetComponentInChildren<Text>().text));
 
     [Fact]
     public void Job01_GameInitial_asks_for_a_960x640_window_at_60Hz()
@@ -115,6 +117,7 @@ public class MenuTests : Game
         Do("click joinroomButton");
         var rows = Menu.roomlist.transform.Cast<Transform>().ToArray();
         Assert.False(rows[1].Find("EnterButton").gameObject.activeSelf);
+        Assert.Throws<System.ArgumentException>(() => Do("click joinroomButton full"));
         Do("click joinroomButton r1");
         Assert.Equal(("r1", 2), (PhotonNetwork.room.name, PhotonNetwork.player.ID));
         Assert.False(rows[0].gameObject.activeSelf);
@@ -125,7 +128,7 @@ public class MenuTests : Game
     public void Job06_joining_a_full_room_falls_back_to_DefaultRoom_for_ten()
     {
         Named();
-        PhotonCloud.ListRoom("full", "ken", 0, 4, 4);
+        PhotonCloud.ListRoom("full", "ken", 0, 2, 2);
         Do("click joinroomButton", "click joinroomButton full");
         Assert.Equal(("DefaultRoom", 10), (PhotonNetwork.room.name, (int)PhotonNetwork.room.maxPlayers));
     }
@@ -135,9 +138,10 @@ public class MenuTests : Game
     {
         Host();
         Do("enter jiro", "enter saburo", "enter shiro");
+        Assert.Throws<System.InvalidOperationException>(() => Do("enter goro"));
         var sent = PhotonCloud.sent.Where(s => s.method == "allocateTeam").ToArray();
         Assert.Equal(new[] { "#2:2", "#3:1", "#4:2" }, sent.Select(s => s.target + ":" + s.args[0]));
-        Menu.GetComponent<PhotonView>().RPC("allocateTeam", PhotonNetwork.player, 2);
+        Do("rpc mainMenuManage allocateTeam 2");
         Assert.Equal(1, Menu.myTeamID);
     }
 
@@ -148,13 +152,18 @@ public class MenuTests : Game
         Assert.Single(Nodes);
         Assert.False(Waiting.gamestartButtonObj.activeSelf);
         Do("enter jiro", "enter saburo");
-        Assert.Equal("taro,jiro,saburo", string.Join(",", Nodes.Select(n => n.GetComponentInChildren<Text>().text)));
+        Assert.Equal("taro,jiro,saburo", Names);
         Assert.Equal(new[] { new Vector3(240, 428, 0), new Vector3(720, 428, 0), new Vector3(240, 212, 0) }, Nodes.Select(n => n.transform.position));
         Assert.All(Nodes, n => Assert.Equal(Color.white, n.GetComponent<Image>().color));
         Assert.True(Waiting.gamestartButtonObj.activeSelf);
         Assert.Contains(Waiting.joinroomSE, Waiting.GetComponent<AudioSource>().played);
         Do("leave 2");
-        Assert.Equal("taro,saburo", string.Join(",", Nodes.Select(n => n.GetComponentInChildren<Text>().text)));
+        Assert.Equal("taro,saburo", Names);
+        Fresh(); Named(); Guest();
+        Do("rpc waitingroomUI teamwakeRPC 0 1 0 0", "rpc waitingroomUI teamwakeRPC 1 2 0 0");
+        Assert.Empty(Nodes);
+        Do("rpc waitingroomUI teamwakeRPC 2 3 0 0");
+        Assert.Equal("hana,hana's friend 1,taro", Names);
     }
 
     [Fact]
@@ -164,8 +173,8 @@ public class MenuTests : Game
         Do("click leftButton");
         Assert.Null(PhotonNetwork.room);
         Assert.True(Menu.choiseUI.activeSelf);
-        PhotonCloud.ListRoom("r1", "hana", 0, 1, 4);
-        Do("click joinroomButton", "click joinroomButton r1", "leave 1");
+        Guest();
+        Do("leave 1");
         // The departure's redraw after it, on this non-host client, looks up the host's old slot and throws; left as it is.
         Assert.IsType<System.IndexOutOfRangeException>(Assert.Single(UnityHost.errors));
         UnityHost.errors.Clear();
@@ -180,10 +189,13 @@ public class MenuTests : Game
     public void Job10_game_start_deals_teams_and_characters_then_loads_the_battle()
     {
         Host(1);
-        Do("click gamestart");
+        Do("enter jiro", "leave 2", "click gamestart");
         Assert.True(PhotonNetwork.room.open);
         Do("enter jiro", "click gamestart");
         Assert.False(PhotonNetwork.room.open || PhotonNetwork.room.visible);
+        Assert.Throws<System.ArgumentException>(() => Do("click gamestart"));
+        Assert.Throws<System.InvalidOperationException>(() => Do("enter saburo"));
+        Assert.Equal(2, PhotonNetwork.room.playerCount);
         Assert.True(Waiting.gamestartText.activeSelf);
         var deal = PhotonCloud.sent.Where(s => s.method == "teamwakeRPC2").Select(s => s.args).ToArray();
         Assert.Equal(new object[] { 1, 2 }, deal.Select(a => a[2]));

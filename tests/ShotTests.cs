@@ -46,14 +46,14 @@ public class ShotTests : Game
     public void Job24_shot_flies_hits_enemy_reports_damage_and_is_spent()
     {
         Online(); ShotPrefab();
-        variableManage.myTeamID = 1;
-        var me = Player(0, 1, new Vector3(0, 0, -20));
+        var me = Player(1, 1, new Vector3(0, 0, -20));
         var foe = Player(2, 2, new Vector3(0, 0, 6), 3);
         var s = Fire(1, 1, 1);
         Run(0.5f);
+        Assert.Equal(new object[] { 1, "", 0, 1 }, PhotonCloud.sent.Single(r => r.target == "OthersBuffered").args);
         Assert.Equal(6f, s.transform.position.z, 0.3f);
         Hit(s, foe);
-        var rpc = PhotonCloud.sent.Single();
+        var rpc = PhotonCloud.sent.Last();
         Assert.Equal((foe.GetComponent<PhotonView>().viewID, "damageProcess", "Others"), (rpc.viewID, rpc.method, rpc.target));
         Assert.Equal(new object[] { 2, 1, 3 }, rpc.args);
         Assert.False(s.sph1.gameObject.activeSelf || s.sph2.gameObject.activeSelf);
@@ -63,9 +63,9 @@ public class ShotTests : Game
         Assert.True(s == null && Count("Effect/hit") == 0);
 
         var view = me.GetComponent<PhotonView>();
-        view.RPC("damageProcess", PhotonNetwork.player, 2, 2, 1);
+        PhotonCloud.Receive(view, rpc.method, rpc.args);
         Assert.Equal(2, variableManage.currentHealth);
-        view.RPC("damageProcess", PhotonNetwork.player, 1, 2, 1);
+        PhotonCloud.Receive(view, rpc.method, 1, 2, 1);
         Assert.Equal((1, 2), (variableManage.currentHealth, variableManage.killerTeamNo));
     }
 
@@ -156,11 +156,10 @@ public class ShotTests : Game
     public void Job25_udonge_fires_through_summoners_rpc_and_explodes_at_end_of_life()
     {
         Battle(); ShotPrefab();
-        variableManage.myTeamID = 2; variableManage.characterNo = 4;
-        var me = Player(0, 1, new Vector3(0, 0, -50));
+        var me = Player(2, 1, new Vector3(0, 0, -50), 4);
         var u = Udonge(me, 3.5f);
         Run(3.1f);
-        var rpc = PhotonCloud.sent.Single();
+        var rpc = PhotonCloud.sent.Last();
         Assert.Equal((me.GetComponent<PhotonView>().viewID, "udongeskillshot", "All"), (rpc.viewID, rpc.method, rpc.target));
         var s = Find("Shot/ball").GetComponent<shotobjScr>();
         Assert.Equal((2, 1, 4), (s.teamID, s.pnPID, s.charaID));

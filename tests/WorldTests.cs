@@ -9,7 +9,7 @@ public class WorldTests : Game
     static V Add<V>(string name, Vector3 pos) where V : Component => Obj(name, pos, typeof(V)).GetComponent<V>();
     static Vector3 V3(float x, float y, float z) => new Vector3(x, y, z);
     static Collider Box(GameObject g, bool trigger = false) { var c = g.AddComponent<BoxCollider>(); c.isTrigger = trigger; return c; }
-    static GameObject Me(Vector3 pos) { Online(); variableManage.myTeamID = 1; return Player(1, PhotonNetwork.player.ID, pos); }
+    static GameObject Me(Vector3 pos) { Online(); return Player(1, PhotonNetwork.player.ID, pos); }
 
     [Fact]
     public void Job11_hud_frame_icon_banner_blink_heart()
@@ -73,12 +73,14 @@ public class WorldTests : Game
         cam.transform.rotation = Quaternion.Euler(30, 45, 0);
         var tags = new[] { (1, "Ann"), (2, "Bob") }.Select(t =>
         {
-            var p = Player(t.Item1, 5, Vector3.zero);
-            p.GetComponent<characterStatus>().playerName = t.Item2;
+            var p = Player(t.Item1, 5, Vector3.zero, 0, t.Item2);
             var tag = Add<rotateCamera>("tag", Vector3.zero); tag.transform.SetParent(p.transform);
             tag.nameText = Add<Text>("name", Vector3.zero);
             return tag;
         }).ToArray();
+        var lift = Add<moveblockScr>("lift", Vector3.zero);
+        lift.movedir = movedir.y;
+        UnityHost.Touch(Box(lift.gameObject, true), tags[1].GetComponentInParent<Collider>());
         Run(0.1f);
         Assert.Equal(Quaternion.Euler(30, 45, 0), tags[0].transform.rotation);
         Assert.Equal(new[] { "Ann", "Bob" }, tags.Select(t => t.nameText.text));

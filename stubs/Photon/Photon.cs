@@ -19,7 +19,7 @@ namespace ExitGames.Client.Photon
 }
 
 public enum PhotonLogLevel { ErrorsOnly, Informational, Full }
-public enum PhotonTargets { All, Others }
+public enum PhotonTargets { All, Others, OthersBuffered }
 public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMaster, JoiningLobby, JoinedLobby, Joining, Joined, Leaving, Disconnected }
 
 [AttributeUsage(AttributeTargets.Method)]
@@ -69,6 +69,8 @@ public class Room : RoomInfo
     public override int playerCount => players.Count;
     public bool open { get => isOpen; set { isOpen = value; PhotonCloud.RoomListChanged(); } }
     public bool visible { get => isVisible; set { isVisible = value; PhotonCloud.RoomListChanged(); } }
+    /// <summary>The server turns a join away: the room is closed, or full.</summary>
+    internal bool refusesJoin => !open || maxPlayers != 0 && playerCount >= maxPlayers;
 }
 
 public static class PhotonNetwork
@@ -119,7 +121,7 @@ public class PhotonView : MonoBehaviour
     }
 
     // Runs the [PunRPC] method of that name whose parameters fit, on each behaviour of this object.
-    void Execute(string methodName, object[] parameters)
+    internal void Execute(string methodName, object[] parameters)
     {
         bool found = false;
         foreach (var mb in GetComponents<MonoBehaviour>())

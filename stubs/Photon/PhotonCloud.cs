@@ -116,7 +116,7 @@ public static class PhotonCloud
                 rooms.Add(r);
                 RoomListChanged();
             }
-            if (r == null || !r.open || r.maxPlayers != 0 && r.playerCount >= r.maxPlayers)
+            if (r == null || r.refusesJoin)
             {
                 State = inLobby ? ClientState.JoinedLobby : ClientState.ConnectedToMaster;
                 Send("OnPhotonJoinRoomFailed");
@@ -149,15 +149,15 @@ public static class PhotonCloud
         return true;
     }
 
-    // A player leaves a room: a leaving master first hands over to the lowest other ID, then the
-    // player goes; an empty room goes too.
+    // A player leaves a room: a leaving master first hands over to the lowest other ID, which every
+    // client left in the room hears, then the player goes; an empty room goes too.
     static void Remove(Room r, PhotonPlayer p)
     {
         var next = r.players.Where(x => x != p).OrderBy(x => x.ID).FirstOrDefault();
         if (r.masterId == p.ID && next != null)
         {
             r.masterId = next.ID;
-            if (next.isLocal) Send("OnMasterClientSwitched", next);
+            if (!p.isLocal) Send("OnMasterClientSwitched", next);
         }
         r.players.Remove(p);
         if (next == null) rooms.Remove(r);
@@ -176,10 +176,12 @@ public static class PhotonCloud
         RoomListChanged();
     }
 
-    /// <summary>Host side: another player enters the local client's room; returns that player.</summary>
+    /// <summary>Host side: another player enters the local client's room; returns that player. A
+    /// closed or full room turns the player away, as the server does.</summary>
     public static PhotonPlayer Enter(string name)
     {
         var r = PhotonNetwork.room ?? throw new InvalidOperationException("the local client is in no room");
+        if (r.refusesJoin) throw new InvalidOperationException($"room {r.name} is {(r.open ? "full" : "closed")}: {name} is turned away");
         var p = new PhotonPlayer(++r.lastId, false, name);
         r.players.Add(p);
         Later(() => Send("OnPhotonPlayerConnected", p));
@@ -198,4 +200,7 @@ public static class PhotonCloud
             Send("OnPhotonPlayerDisconnected", p);
         });
     }
+
+    /// <summary>Host side: another client's RPC arrives at a PhotonView of this client and runs its [PunRPC] method.</summary>
+    public static void Receive(PhotonView view, string method, params object[] args) => view.Execute(method, args);
 }
