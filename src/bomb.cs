@@ -64,11 +64,13 @@ public class bomb : MonoBehaviour {
 			bool hitFlag = Physics.Raycast(ray, out hit, radius, layerMask2);
 			Debug.DrawRay(transform.position, direction*radius, Color.red, 1.0f);
 			
-			// A hit places the explosion on the struck object. A miss places it at the ray's end,
-			// radius out.
+			// A hit places the explosion on the struck object and breaks it if it is a block. A miss
+			// places it at the ray's end, radius out.
 			if(hitFlag == true) {
 			GameObject explosion = Instantiate(Resources.Load("Misc/explosion"), hit.transform.position, Quaternion.identity) as GameObject;
-			hit.transform.GetComponent<block>().breakBlock();
+			if(hit.transform.GetComponent<block>() != null) {
+				hit.transform.GetComponent<block>().breakBlock();
+			}
 			}else {
 			GameObject explosion = Instantiate(Resources.Load("Misc/explosion"),transform.position+direction*radius, Quaternion.identity) as GameObject;
 			}

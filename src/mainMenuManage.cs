@@ -229,11 +229,6 @@ public class mainMenuManage : MonoBehaviour
         {
             PhotonNetwork.JoinOrCreateRoom("DefaultRoom", ro, null);
         }
-
-        // The client that pressed create takes team 1 and starts the alternation that its
-        // master-side handler continues.
-        myTeamID = 1;
-        huriwakeID = 1;
     }
 
     public void canceltochoice()
@@ -290,6 +285,10 @@ public class mainMenuManage : MonoBehaviour
     /// </summary>
     private void OnJoinedRoom()
     {
+        // The room's creator, master once in, takes team 1 and starts the alternation that its
+        // master-side handler continues; a joiner's team comes by allocateTeam.
+        myTeamID = PhotonNetwork.isMasterClient ? 1 : 0;
+        huriwakeID = myTeamID;
         joinroomUI.SetActive(false);
         joinroomUI.transform.Find("roomlist").gameObject.SetActive(false);
         waitingroomUI.SetActive(true);

@@ -27,7 +27,7 @@ public class roomlist : MonoBehaviour
         {
             Debug.Log("RoomName:" + rooms[i].name);
             // Each room is expected to carry "userName", "userId" and "stage" custom properties; a
-            // room without "userName" makes the ToString below throw.
+            // room without "userName", such as the DefaultRoom fallback, shows no host.
             Debug.Log("userName:" + rooms[i].customProperties["userName"]);
             Debug.Log("userId:" + rooms[i].customProperties["userId"]);
 
@@ -44,7 +44,7 @@ public class roomlist : MonoBehaviour
             go.GetComponent<nodejoinroom>().roomname = rooms[i].name;
 
             Text host = go.transform.Find("HostName").GetComponent<Text>();
-            host.text = rooms[i].customProperties["userName"].ToString();
+            host.text = Convert.ToString(rooms[i].customProperties["userName"]);
 
             // Convert.ToInt32 on a missing "stage" property gives 0, which shows as the first
             // stage type.
@@ -74,6 +74,7 @@ public class roomlist : MonoBehaviour
 
             Text num = go.transform.Find("Number").GetComponent<Text>();
             num.text = rooms[i].playerCount.ToString();
+            go.GetComponent<nodejoinroom>().number = rooms[i].PlayerCount;
 
             Text max = go.transform.Find("MaxNumber").GetComponent<Text>();
             max.text = rooms[i].maxPlayers.ToString();
@@ -135,7 +136,7 @@ public class roomlist : MonoBehaviour
 
 
                 Text host = go.transform.Find("HostName").GetComponent<Text>();
-                host.text = rooms[i].customProperties["userName"].ToString();
+                host.text = Convert.ToString(rooms[i].customProperties["userName"]);
 
                 Debug.Log(rooms[i].customProperties);
 
@@ -166,7 +167,7 @@ public class roomlist : MonoBehaviour
 
                 Text num = go.transform.Find("Number").GetComponent<Text>();
                 num.text = rooms[i].playerCount.ToString();
-                // Unlike Start, this path also hands the player count to the row's join component.
+                // The row's join component gets the player count too, as in Start.
                 go.GetComponent<nodejoinroom>().number = rooms[i].PlayerCount;
                 Debug.Log(rooms[i].playerCount);
 

@@ -58,8 +58,9 @@ public class scrollcontroll : MonoBehaviour
             item.GetComponent<nodejoinroom>().roomname = rs[i].name;
 
             Text hostname = item.transform.Find("HostName").GetComponent<Text>();
-            // Expects the userName property that CreateRoom puts into the lobby listing.
-            hostname.text = rs[i].customProperties["userName"].ToString();
+            // Expects the userName property that CreateRoom puts into the lobby listing; a room
+            // without it, such as the DefaultRoom fallback, shows no host.
+            hostname.text = Convert.ToString(rs[i].customProperties["userName"]);
 
             // Convert.ToInt32 turns a missing stage into 0, which shows as Standard. Values
             // outside 0 to 2 leave the prefab's text as it is.

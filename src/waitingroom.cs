@@ -144,8 +144,9 @@ public class waitingroom : MonoBehaviour {
 				int num=0;
 				string s="";	
 				// Looks up the name whose ID matches the host-sent playerIDbase[p], so the labels
-				// follow the host's slot order.
-				while (true) {//参加者一人ひとりの名前を読みだす
+				// follow the host's slot order. A slot whose player has left stays blank until the
+				// host's slots arrive again.
+				while (num < PhotonNetwork.playerList.Length) {//参加者一人ひとりの名前を読みだす
 					if(playerIDbase[p] == PhotonNetwork.playerList[num].ID) {
 						s =(PhotonNetwork.playerList[num].name).ToString();
 						Debug.Log(s);

@@ -196,13 +196,15 @@ public class BlockTests : Game
         bomb.radius = 3; bomb.bombExplosionTime = 1;
         var b = Blk<block>(2, 0, "Untagged"); // untagged: only the ray may break it
         b.layer = 12;
+        Obj("wall", new Vector3(0, 1.6f, 2), typeof(BoxCollider)).layer = 12; // no block: only the explosion goes there
         Run(0.95f);
         Assert.Empty(At("Misc/explosion"));
         Run(0.25f);
         var ex = At("Misc/explosion");
         Assert.Equal(9, ex.Length);
         Assert.Single(ex, e => e == new Vector3(2, 1.6f, 0));
-        Assert.Equal(8, Ring("Misc/explosion", new Vector3(0, 1.6f, 0), 3));
+        Assert.Single(ex, e => e == new Vector3(0, 1.6f, 2));
+        Assert.Equal(7, Ring("Misc/explosion", new Vector3(0, 1.6f, 0), 3));
         Assert.True(b == null && bomb == null);
         Assert.Equal(10, Count("particle"));
     }

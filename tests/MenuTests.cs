@@ -74,6 +74,8 @@ public class MenuTests : Game
         Menu.roomList.options.Add(new Dropdown.OptionData("hanaroom"));
         Do("click createroomButton", "click CreateRoom");
         Assert.Equal("hanaroom", PhotonNetwork.room.name);
+        Do("rpc mainMenuManage allocateTeam 2");
+        Assert.Equal(2, Menu.myTeamID);
     }
 
     [Fact]
@@ -131,6 +133,8 @@ public class MenuTests : Game
         PhotonCloud.ListRoom("full", "ken", 0, 2, 2);
         Do("click joinroomButton", "click joinroomButton full");
         Assert.Equal(("DefaultRoom", 10), (PhotonNetwork.room.name, (int)PhotonNetwork.room.maxPlayers));
+        Do("enter jiro", "click LogoutGame", "click joinroomButton");
+        Assert.Equal("ken,", Texts(Menu.roomlist.transform, "HostName")); // DefaultRoom has no userName
     }
 
     [Fact]
@@ -174,10 +178,9 @@ public class MenuTests : Game
         Assert.Null(PhotonNetwork.room);
         Assert.True(Menu.choiseUI.activeSelf);
         Guest();
+        Do("rpc waitingroomUI teamwakeRPC 0 1 0 0", "rpc waitingroomUI teamwakeRPC 1 2 0 0", "rpc waitingroomUI teamwakeRPC 2 3 0 0", "leave 2");
+        Assert.Equal("hana,", Names);
         Do("leave 1");
-        // The departure's redraw after it, on this non-host client, looks up the host's old slot and throws; left as it is.
-        Assert.IsType<System.IndexOutOfRangeException>(Assert.Single(UnityHost.errors));
-        UnityHost.errors.Clear();
         Assert.True(Waiting.hostleaveMessage.activeSelf);
         Assert.False(Waiting.leftButtonObj.activeSelf);
         Do("click leaveRoom");
